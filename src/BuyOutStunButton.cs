@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class BuyOutStunButton : MenuButtonScript
+{
+    // Use this for initialization
+    void Start()
+    {
+        base.Start();
+
+        // The buy-out price is read at click time. On failure, the HUD menu receives the balance
+        // reported by Spend.
+        OnClick += (sender) =>
+            {
+                int c;
+                if (VirtualCurrencyManager.Spend(CharacterControllerScript.Instance.GetBuyOutDazeAmount(), out c, 0))
+                {
+                    CharacterControllerScript.Instance.BuyOutDaze();
+                }
+                else
+                {
+                    HUDScript.Instance.ShowNotEnoughCoinsMenu(c);
+                }
+            };
+    }
+}

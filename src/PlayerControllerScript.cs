@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Rocks the boat about its z axis and can recycle background tiles to extend the level.
+/// </summary>
+public class PlayerControllerScript : MonoBehaviour 
+{
+	[HideInInspector]
+	public float fTimeElapsed = 0.0f;
+
+	public float fBoatRockFrequency = 2.0f;
+	public float fBoatRockMagnitude = 1.0f;
+	public List<Transform> backgrounds = new List<Transform>();
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	void FixedUpdate () 
+	{
+	}
+	
+	void Update () 
+	{
+		fTimeElapsed += Time.deltaTime;
+
+		// Angle in degrees; with frequency 2 and magnitude 1 the boat swings between -1 and +1
+		// degrees with a period of about 3.14 seconds.
+		float fBoatRockSin = Mathf.Sin(Time.time * fBoatRockFrequency) * fBoatRockMagnitude;
+		transform.rotation = Quaternion.Euler(0.0f, 0.0f, fBoatRockSin);
+	}
+	void LateUpdate ()
+	{
+	}
+	void BuildLevel ()
+	{
+		// Assumes at least one background; an empty list throws here.
+		Transform lastBackground = backgrounds[backgrounds.Count - 1];
+		if(transform.position.x > lastBackground.position.x)
+		{
+			Transform temp = backgrounds[0];
+			Vector3 b;
+			b.x = temp.Find("AttachmentPointStart").position.x;
+			b.y = temp.Find("AttachmentPointStart").position.y;
+			b.z = temp.Find("AttachmentPointStart").position.z;
+			// Moves the front tile so its start point lands on the end point of the last tile,
+			// then rotates it to the back of the list.
+			temp.position = lastBackground.Find("AttachmentPointEnd").position - temp.Find("AttachmentPointStart").localPosition;
+			backgrounds.RemoveAt(0);
+			backgrounds.Add(temp);
+		}
+	}
+}
