@@ -204,7 +204,7 @@ public class CharacterControllerScript : MonoBehaviour {
             // the fish stops homing.
             if (!HelmetScript.Instance.AbsorbHit()) {
                 // Vibration defaults to on when the setting has never been saved.
-                if (!Utility.HasKey("vibrate_when_hit") || SaveData.GetBool("vibrate_when_hit"))
+                if (!SaveData.HasKey("vibrate_when_hit") || SaveData.GetBool("vibrate_when_hit"))
                 {
                     Debug.Log("Buzzzzz");
                     Handheld.Vibrate();

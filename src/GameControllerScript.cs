@@ -334,7 +334,7 @@ public class GameControllerScript : MonoBehaviour {
 				} else {
 					// Random.Range(-1, 1) returns -1 or 0; Split maps these to -1 or 1, giving the
 					// jump direction.
-					side = Utility.Split(UnityEngine.Random.Range(-1, 1), -1, 1);
+					side = Split(UnityEngine.Random.Range(-1, 1), -1, 1);
 				}
 				float x;
 					if(side < 0) {

@@ -22,7 +22,7 @@ public class IapRefillTimerMenuScript : IapMenuScript {
 	{
 		base.PurchaseSuccessful(productIdentifier);
 
-		if(productIdentifier == "examplestudio.kamikazekarp.refill_timer")
+		if(productIdentifier == "selrelia.kamikazekarp.refill_timer")
 		{
 			GameControllerScript.Instance.KeepPlaying();
 		}

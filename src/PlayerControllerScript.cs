@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Rocks the boat about its z axis and can recycle background tiles to extend the level.
+/// Rocks the boat about its z axis and recycles background tiles to extend the level.
 /// </summary>
 public class PlayerControllerScript : MonoBehaviour 
 {
@@ -32,6 +32,7 @@ public class PlayerControllerScript : MonoBehaviour
 	}
 	void LateUpdate ()
 	{
+		BuildLevel();
 	}
 	void BuildLevel ()
 	{

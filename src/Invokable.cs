@@ -1,0 +1,4 @@
+/// <summary>
+/// A callback that Invoker calls after a delay.
+/// </summary>
+public delegate void Invokable();

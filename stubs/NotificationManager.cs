@@ -1,0 +1,18 @@
+// Stand-in for the device's local notifications: one scheduled notification per message, printed.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NotificationManager
+{
+	static NotificationManager instance;
+	/// <summary>Message to seconds from scheduling.</summary>
+	public Dictionary<string, float> scheduled = new Dictionary<string, float>();
+
+	public static NotificationManager Instance => instance ?? (instance = new NotificationManager());
+
+	public void ScheduleOrUpdateNotification(string message, float delay)
+	{
+		scheduled[message] = delay;
+		Debug.Log("Notification in " + delay + ": " + message);
+	}
+}
