@@ -47,6 +47,7 @@ public static class Scenes
 		var shop = Add<BaitShopScript>("BaitShop");
 		Transform root = shop.transform;
 		shop.audioSource = shop.gameObject.AddComponent<AudioSource>();
+		shop.audioSource.clip = Clip("sounds/BaitShopMusic");
 		shop.introLoop = Add<AudioSource>("introLoop", root);
 		Wire(shop, root, "GoFishinButtonScript EnterBaitShopButtonScript AchievementsButtonScript LeaderboardsButtonScript OptionsButtonScript GoToWebsiteButtonScript GoToFenrotecWebsiteButtonScript GetMoreCoinsButton CoinsText");
 		shop.openSignOn = Sprite("openSignOn", root);

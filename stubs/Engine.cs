@@ -84,7 +84,7 @@ namespace UnityEngine
 			Time.time += scaled;
 			RunStarts();
 			SendAll("Update");
-			foreach (var inv in invokes.Where(i => i.Item3 <= Time.time).ToList())
+			foreach (var inv in invokes.Where(i => i.Item3 <= Time.time + 1e-4f).ToList())
 			{
 				invokes.Remove(inv);
 				if (Object.Alive(inv.Item1)) Send(inv.Item1, inv.Item2);
@@ -96,7 +96,7 @@ namespace UnityEngine
 				if (go.activeInHierarchy)
 					foreach (var c in go.components.ToArray()) c.Tick(scaled);
 			Resume(endOfFrame);
-			foreach (var d in destroys.Where(d => d.Item2 <= Time.time).ToList())
+			foreach (var d in destroys.Where(d => d.Item2 <= Time.time + 1e-4f).ToList())
 			{
 				destroys.Remove(d);
 				DestroyNow(d.Item1);
