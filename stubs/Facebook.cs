@@ -23,8 +23,8 @@ namespace Facebook
 	{
 		/// <summary>The posts made through API, in order.</summary>
 		public static List<(string, HttpMethod, WWWForm)> posts = new List<(string, HttpMethod, WWWForm)>();
-		public static bool isInitCalled { get; private set; }
-		public static bool IsLoggedIn { get; private set; }
+		public static bool isInitCalled;
+		public static bool IsLoggedIn;
 
 		public static void Init(InitDelegate onInitComplete)
 		{
