@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		static List<Camera> cameras = new List<Camera>();
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 
 		internal override void OnAdded() { cameras.Add(this); }
@@ -67,7 +66,6 @@ namespace UnityEngine
 			return a;
 		}
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
 		public void SetTrigger(string name) { triggers.Add(name); }
 
 		internal override void Tick(float dt)
@@ -91,16 +89,14 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public float pitch = 1;
-		public bool loop;
 
-		public bool isPlaying => fStarted >= 0 && (loop || clip == null || Time.realtimeSinceStartup - fStarted < clip.length);
+		public bool isPlaying => fStarted >= 0 && (clip == null || Time.realtimeSinceStartup - fStarted < clip.length);
 		public void Play()
 		{
 			fStarted = Time.realtimeSinceStartup;
 			Played(clip);
 		}
 		public void PlayOneShot(AudioClip c) { Played(c); }
-		public void Stop() { fStarted = -1; }
 		void Played(AudioClip c)
 		{
 			Engine.Output.WriteLine("Sound " + (c == null ? "(none)" : c.name) + " at volume " + volume.ToString("0.##"));
@@ -197,8 +193,6 @@ namespace UnityEngine
 	{
 		int iWidth, iHeight;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { iWidth = width; iHeight = height; }
-		public int width => iWidth;
-		public int height => iHeight;
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 

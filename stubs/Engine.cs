@@ -67,7 +67,6 @@ namespace UnityEngine
 		{
 			float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 			Time.realtimeSinceStartup += dt;
-			Time.unscaledDeltaTime = dt;
 			float scaled = Mathf.Min(dt, Time.maximumDeltaTime) * Time.timeScale;
 
 			RunStarts();
@@ -76,7 +75,6 @@ namespace UnityEngine
 			{
 				fFixedAccumulator -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				Time.fixedTime += Time.fixedDeltaTime;
 				SendAll("FixedUpdate");
 				Physics2D.Step(Time.fixedDeltaTime);
 			}

@@ -28,13 +28,9 @@ namespace UnityEngine
 		public override string ToString() => name;
 
 		public static void Destroy(Object o, float t = 0) { Engine.Destroy(o, t); }
-		public static void DontDestroyOnLoad(Object o) { }
-		public static Object Instantiate(Object original) => Instantiate(original, Vector3.zero, Quaternion.identity, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, true);
-
 		/// <summary>Copies the object with its children and components; fields that point inside the copied tree
 		/// point at the copies.</summary>
-		static Object Instantiate(Object original, Vector3 position, Quaternion rotation, bool bPlace)
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -43,11 +39,8 @@ namespace UnityEngine
 			try { copy = Copy(src, null, map); }
 			finally { Engine.iHold--; }
 			copy.name = src.name + "(Clone)";
-			if (bPlace)
-			{
-				copy.transform.position = position;
-				copy.transform.rotation = rotation;
-			}
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			foreach (var pair in map)
 				if (pair.Value is MonoBehaviour) Remap(pair.Value, map);
 			Engine.Activate(copy);
@@ -108,7 +101,6 @@ namespace UnityEngine
 			components.Add(transform);
 			Engine.Register(this);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		public bool activeSelf => bActive;
 		public bool activeInHierarchy => bActive && !bDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -125,12 +117,6 @@ namespace UnityEngine
 		{
 			foreach (var c in components)
 				if (c is T t && Alive(c)) return t;
-			return null;
-		}
-		public Component GetComponent(Type type)
-		{
-			foreach (var c in components)
-				if (type.IsInstanceOfType(c) && Alive(c)) return c;
 			return null;
 		}
 
@@ -165,7 +151,6 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() where T : class => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 
 		internal virtual Component Copy()
 		{
@@ -324,8 +309,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => tParent == null ? this : tParent.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		/// <summary>A descendant by a '/' separated path of names.</summary>
 		public Transform Find(string path)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		float fMass = 1;
 		public Vector2 velocity;
 		public float gravityScale = 1;
-		public bool isKinematic;
 		/// <summary>A zero mass is kept at a tiny positive one, as the engine does.</summary>
 		public float mass { get { return fMass; } set { fMass = Mathf.Max(value, 0.0001f); } }
 		/// <summary>A force acts over one fixed step: velocity grows by force × step / mass.</summary>
@@ -74,7 +73,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public GameObject gameObject => collider.gameObject;
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics2D
@@ -91,7 +89,7 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				foreach (var c in go.components)
 				{
-					if (c is Rigidbody2D rb && !rb.isKinematic)
+					if (c is Rigidbody2D rb)
 					{
 						rb.velocity += gravity * rb.gravityScale * dt;
 						go.transform.position += (Vector3)(rb.velocity * dt);
@@ -173,9 +171,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-		public Transform transform => collider.transform;
 	}
 
 	public static class Physics
@@ -196,7 +192,7 @@ namespace UnityEngine
 					float dist = center.z - ray.origin.z;
 					if (dist < 0 || dist > maxDistance || (bFound && dist >= hit.distance)) continue;
 					if (Mathf.Abs(ray.origin.x - center.x) > Mathf.Abs(box.size.x * s.x) / 2 || Mathf.Abs(ray.origin.y - center.y) > Mathf.Abs(box.size.y * s.y) / 2) continue;
-					hit = new RaycastHit { collider = box, distance = dist, point = new Vector3(ray.origin.x, ray.origin.y, center.z) };
+					hit = new RaycastHit { collider = box, distance = dist };
 					bFound = true;
 				}
 			}

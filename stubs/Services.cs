@@ -14,15 +14,13 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1;
 		public static float deltaTime;
-		public static float unscaledDeltaTime;
 		public static float fixedDeltaTime = 0.02f;
 		public static float maximumDeltaTime = 1f / 3;
 		public static float time;
-		public static float fixedTime;
 		public static float realtimeSinceStartup;
 	}
 
-	public enum KeyCode { None, Escape, Return, Space }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -49,7 +47,7 @@ namespace UnityEngine
 		public static int height = 720;
 	}
 
-	public enum RuntimePlatform { LinuxEditor, WindowsEditor, OSXEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxEditor, IPhonePlayer }
 
 	public static class Application
 	{
