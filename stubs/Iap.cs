@@ -16,10 +16,7 @@ namespace Drarador.Iap
 
 	public static class IapManager
 	{
-		static HashSet<string> pending = new HashSet<string>();
 		public static string GoogleIabPublicKey;
-		public static string[] nonConsumableIds = new string[0];
-		public static string[] consumableIds = new string[0];
 		public static List<PurchasableItem> PurchasableItems;
 		/// <summary>Raised with the product id when a purchase completes.</summary>
 		public static event Action<string> PurchaseSucceeded;
@@ -30,17 +27,14 @@ namespace Drarador.Iap
 
 		public static void SetProductIdentifiers(string[] nonConsumables, string[] consumables)
 		{
-			nonConsumableIds = nonConsumables;
-			consumableIds = consumables;
+			Debug.Log("Store: " + (nonConsumables.Length + consumables.Length) + " products");
 		}
 
 		/// <summary>Asks the store for the product list; no store answers here.</summary>
 		public static void GetIapUntilReturned() { Debug.Log("Store: no product list (no store)"); }
 
-		public static void ConsumePendingPurchases(string[] productIds)
-		{
-			foreach (string id in productIds) pending.Remove(id);
-		}
+		/// <summary>A completed purchase is consumed at once here, so none is ever pending.</summary>
+		public static void ConsumePendingPurchases(string[] productIds) { }
 
 		public static void PurchaseProduct(string productId)
 		{
@@ -50,7 +44,6 @@ namespace Drarador.Iap
 		/// <summary>Completes a purchase as a paid store would; only a test calls it.</summary>
 		public static void CompletePurchase(string productId)
 		{
-			pending.Add(productId);
 			PurchaseSucceeded?.Invoke(productId);
 		}
 	}

@@ -12,7 +12,7 @@ public class NotificationManager
 
 	public void ScheduleOrUpdateNotification(string message, float delay)
 	{
+		Debug.Log((scheduled.ContainsKey(message) ? "Notification moved to " : "Notification in ") + delay + ": " + message);
 		scheduled[message] = delay;
-		Debug.Log("Notification in " + delay + ": " + message);
 	}
 }

@@ -24,12 +24,19 @@ public abstract class Play
 		Drarador.Iap.IapManager.PurchasableItems = null;
 		Application.platform = RuntimePlatform.LinuxEditor;
 		Engine.quitRequested = false;
-		typeof(Inventory).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Saved();
 		Time.timeScale = 1;
 		Random.InitState(1);
 		Engine.Output = output;
 		Engine.Errors.Clear();
 		Player.Start(sScene);
+	}
+
+	/// <summary>The inventory as read anew from saved data.</summary>
+	protected static Inventory Saved()
+	{
+		typeof(Inventory).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		return Inventory.Instance;
 	}
 
 	protected static void Tap(string sName) { Assert.True(Player.Tap(sName), sName + " is not on screen"); }

@@ -16,13 +16,6 @@ public class ShopTests : RoundPlay
 	}
 
 	protected string Out => output.ToString();
-
-	/// <summary>The inventory as read anew from saved data.</summary>
-	protected static Inventory Saved()
-	{
-		typeof(Inventory).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		return Inventory.Instance;
-	}
 	protected static bool Shown(string sName) => GameObject.Find(sName) != null;
 	protected static void Escape() { Engine.KeyUp(KeyCode.Escape); Engine.RunFrame(); }
 
@@ -424,8 +417,8 @@ public class ShopTests : RoundPlay
 		Social.localUser.authenticated = true;
 		PlayerPrefs.SetInt("achievement_grp.karp_killer_0128", 30);
 		Player.Start("BaitShop");
-		Assert.Contains("Notification in 3: C'mon boys, let's go shoot some karp.  Booyah!!!!!", Out);
-		Assert.Contains("Notification in 7: Good day to shoot some karp.", Out);
+		Assert.Contains(" 3: C'mon boys, let's go shoot some karp.  Booyah!!!!!", Out);
+		Assert.Contains(" 7: Good day to shoot some karp.", Out);
 		Assert.Equal(7, Drarador.Iap.IapManager.PurchasableItems.Count);
 		Assert.Equal(17, Social.progress.Count);
 		Assert.Equal(30, Social.progress["grp.karp_killer_0128"]);
