@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Lazily created singleton over the engine's Social: sign-in, leaderboard scores and
-/// achievement progress. Reports are only sent while the player is signed in.
+/// achievement progress. Reports are only sent while the player is signed in; making the
+/// manager starts the sign-in.
 /// </summary>
 public class GameCenterManager
 {
@@ -13,7 +14,10 @@ public class GameCenterManager
 		get
 		{
 			if (instance == null)
+			{
 				instance = new GameCenterManager();
+				instance.EnsureUserIsAuthenticated();
+			}
 
 			return instance;
 		}

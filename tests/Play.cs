@@ -25,6 +25,7 @@ public abstract class Play
 		Application.platform = RuntimePlatform.LinuxEditor;
 		Engine.quitRequested = false;
 		Saved();
+		typeof(GameCenterManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Time.timeScale = 1;
 		Random.InitState(1);
 		Engine.Output = output;

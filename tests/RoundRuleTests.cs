@@ -114,7 +114,6 @@ public class RoundRuleTests : RoundCase
 			SaveData.SetFloat("stat_distance_traveled", 499);
 			SaveData.SetFloat("stat_total_time_played", 10799);
 		});
-		Social.localUser.Authenticate(null);
 		Game.iCoinsEarned = 200;
 		Wait(1.5f);
 		Assert.Equal("Achievement Three Hour Tour Completed", Text("AchievementAlert"));
@@ -133,7 +132,6 @@ public class RoundRuleTests : RoundCase
 	public void BestsAreStampedOnlyWhenAStoredBestAboveZeroIsBeatenAndOverAchieverAt150000()
 	{
 		Begin();
-		Social.localUser.Authenticate(null);
 		GameOver();
 		int iDistance = StatsManager.HighestDistanceTraveledInSingleRound;
 		Assert.True(iDistance > 0);

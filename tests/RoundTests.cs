@@ -180,12 +180,12 @@ public class RoundTests : RoundCase
 	public void WhenTheTimerEmptiesTheRoundEndsWithResultsAndBests()
 	{
 		Begin();
-		Social.localUser.Authenticate(null);
 		Wait(28.5f);
 		Assert.True(On("GameOverPanel"));
 		int iDistance = (int)Game.fDistance;
 		Assert.Equal("Distance: " + iDistance + " m", Text("GotDistanceText"));
 		Assert.Equal(iDistance, StatsManager.HighestDistanceTraveledInSingleRound);
+		Assert.Equal(3, Social.scores.Count);
 		Assert.Equal(iDistance, Social.scores["grp.kamikazi_karp_distance_traveled_0128"]);
 		Assert.Equal(1, Count("Sound (laugh|Kama Kaze Kar|kamakaze karp 2)"));
 		Wait(1);

@@ -333,8 +333,7 @@ public class ShopTests : RoundPlay
 	[Fact]
 	public void LeaderboardsNotSignedInTrackTheEventAndPromptOnIPhone()
 	{
-		Shop(0);
-		Social.localUser.signInFails = true;
+		Shop(0, () => Social.localUser = new LocalUser { signInFails = true });
 		Tap("LeaderboardsButtonScript");
 		Assert.Contains("Event: User Is Not Logged Game Center", Out);
 		Assert.DoesNotContain("Leaderboards:", Out);
@@ -414,7 +413,6 @@ public class ShopTests : RoundPlay
 	public void ShopStartSchedulesRemindersSetsProductsReportsAchievementsAndBlinksTheSign()
 	{
 		Start("BaitShop");
-		Social.localUser.authenticated = true;
 		PlayerPrefs.SetInt("achievement_grp.karp_killer_0128", 30);
 		Player.Start("BaitShop");
 		Assert.Contains(" 3: C'mon boys, let's go shoot some karp.  Booyah!!!!!", Out);
