@@ -323,6 +323,8 @@ public class ShopTests : RoundPlay
 	public void LeaderboardsSignInAndShowTheReportedBests()
 	{
 		Shop(0);
+		// Signed out after the shop's start, so the tap signs in
+		Social.localUser.authenticated = false;
 		Social.scores["grp.highscore"] = 4321;
 		Tap("LeaderboardsButtonScript");
 		Assert.True(Social.localUser.authenticated);
