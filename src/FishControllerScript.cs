@@ -148,7 +148,7 @@ public class FishControllerScript : MonoBehaviour {
 			gameControllerScript.iFishKilledCount++;
 
 			//Coins
-            iCoins = (int)(iCoins * 1 + Utility.RatioInRange(distance, 0f, 15f));
+            iCoins = (int)(iCoins * (1 + Utility.RatioInRange(distance, 0f, 15f)));
             GameControllerScript.Instance.iCoinsEarned += iCoins;
             VirtualCurrencyManager.AddVirtualCurrency(iCoins, 0);
             

@@ -114,11 +114,11 @@ public class HUDScript : MonoBehaviour {
 		float screenWidth = Utility.GetLocalPositionOfCameraEdge(transform.parent.GetComponent<Camera>());
 
 		// position the Menu panels
-		float roundedZ = rightPanel.transform.position.z;
+		float roundedZ = rightPanel.localPosition.z;
 		// Dividing by this transform's scale turns the camera-edge distance into local units, so
 		// the panels sit at the screen edges whatever the HUD's scale. Each panel keeps its own z.
 		rightPanel.localPosition = new Vector3(screenWidth / transform.localScale.x, 0, roundedZ);
-		roundedZ = leftPanel.transform.position.z;
+		roundedZ = leftPanel.localPosition.z;
 		leftPanel.localPosition = new Vector3(-screenWidth / transform.localScale.x, 0, roundedZ);
 		ReturnToBaitShopButton.OnClick += ReturnToBaitShop;
 		PlayAgainButton.OnClick += PlayAgain;

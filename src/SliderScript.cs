@@ -42,11 +42,9 @@ public class SliderScript : MonoBehaviour
 
             if(bVerticalSlider == true)
             {
-                // Vertical sliders use Blend on the y position while horizontal ones use
-                // RatioInRange on x, so the two axes compute fValue differently.
                 clampPos.y = Mathf.Clamp(ThumbTransform.localPosition.y, fMinPos, fMaxPos);
                 ThumbTransform.localPosition = clampPos;
-                fValue = Utility.Blend(ThumbTransform.localPosition.y, fMinPos, fMaxPos);
+                fValue = Utility.RatioInRange(ThumbTransform.localPosition.y, fMinPos, fMaxPos);
             }
             else
             {
@@ -62,8 +60,10 @@ public class SliderScript : MonoBehaviour
         else
         {
             Vector3 newPos = ThumbTransform.localPosition;
-            // Only x is restored from fValue, so a released vertical slider is not repositioned.
-            newPos.x = Utility.Blend(fValue, fMinPos, fMaxPos);
+            if(bVerticalSlider == true)
+                newPos.y = Utility.Blend(fValue, fMinPos, fMaxPos);
+            else
+                newPos.x = Utility.Blend(fValue, fMinPos, fMaxPos);
 
             ThumbTransform.localPosition = newPos;
         }

@@ -10,17 +10,17 @@ public class RoundRuleTests : RoundCase
 	{
 		Begin();
 		Hud.TimerMeter.fTargetRatio = 0.5f;
-		var near = Spawn("Prefabs/" + Karp, -7.5f, 1).GetComponent<FishControllerScript>();
+		var near = Spawn("Prefabs/Fish/BigheadKarpPrefab", -7.5f, 1).GetComponent<FishControllerScript>();
 		var far = Spawn("Prefabs/" + Karp, 20, 1).GetComponent<FishControllerScript>();
 		Engine.RunFrame();
 		near.DealDamage();
-		Assert.Equal((1, 1, 50), (Game.iCoinsEarned, Coins, (int)System.Math.Round(Game.fScore - 10 * Game.fDistance)));
+		Assert.Equal((3, 3, 75), (Game.iCoinsEarned, Coins, (int)System.Math.Round(Game.fScore - 10 * Game.fDistance)));
 		Assert.Equal(0.5f + 1f / 30, Hud.TimerMeter.fTargetRatio, 2);
 		Assert.Equal((0, 0), (Progress("dead_eye"), Progress("lucky_shot")));
 		far.transform.position += new Vector3(0, -3, 0);
 		Engine.RunFrame();
 		far.DealDamage();
-		Assert.Equal((3, 150), (Game.iCoinsEarned, (int)System.Math.Round(Game.fScore - 10 * Game.fDistance)));
+		Assert.Equal((5, 175), (Game.iCoinsEarned, (int)System.Math.Round(Game.fScore - 10 * Game.fDistance)));
 		Assert.Equal(0.5f + 3f / 30, Hud.TimerMeter.fTargetRatio, 2);
 		Assert.Equal((100, 100), (Progress("dead_eye"), Progress("lucky_shot")));
 	}
@@ -59,7 +59,8 @@ public class RoundRuleTests : RoundCase
 		Fire();
 		Wait(0.5f);
 		Assert.Equal("x", Kills(new[] { fish }));
-		Assert.Equal(5, Game.iCoinsEarned);
+		// five coins, and a fifth more for the distance
+		Assert.Equal(6, Game.iCoinsEarned);
 	}
 
 	[Fact]
