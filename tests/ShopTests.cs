@@ -276,7 +276,15 @@ public class ShopTests : RoundPlay
 	{
 		Shop(0);
 		Tap("OptionsButtonScript");
-		PressAt(0, GameObject.Find("musicSlider").transform.position.y);
+		// Turned vertical, the same slider reads and keeps its thumb on y alone.
+		var music = GameObject.Find("musicSlider").GetComponent<SliderScript>();
+		music.bVerticalSlider = true;
+		PressAt(0, music.transform.position.y + 0.3f);
+		Assert.Equal(0.55f, SoundControllerScript.Instance.musicVolume, 2);
+		Assert.Equal(0f, music.ThumbTransform.localPosition.x, 3);
+		Assert.Equal(0.3f, music.ThumbTransform.localPosition.y, 3);
+		music.bVerticalSlider = false;
+		PressAt(0, music.transform.position.y);
 		Assert.Equal(0.5f, SoundControllerScript.Instance.musicVolume, 2);
 		PressAt(-1.5f, GameObject.Find("soundEffectsSlider").transform.position.y);
 		Assert.Equal(0.25f, SoundControllerScript.Instance.soundEffectsVolume, 2);
