@@ -126,10 +126,10 @@ public class HUDScript : MonoBehaviour {
 		ReturnToGameButton.OnClick += UnPauseGame;
 		ReturnToBaitShopFromPauseButton.OnClick += ReturnToBaitShop;
 		LeaderboardsButton.OnClick += Leaderboards;
-		OptionsButton.OnClick += new MenuButtonScript.ButtonCallback(Options);
-		AchievementsButtonScript.OnClick += new MenuButtonScript.ButtonCallback(Achievements);
+		OptionsButton.OnClick += Options;
+		AchievementsButtonScript.OnClick += Achievements;
 
-		FacebookButton.OnClick += new MenuButtonScript.ButtonCallback(RequestButtonClick);
+		FacebookButton.OnClick += RequestButtonClick;
 
 		NotEnoughCoinsMaybeLaterButton.OnClick += HideNotEnoughCoinsMenu;
 		NotEnoughCoinsBuyNowButton.OnClick += ShowIapMenu;

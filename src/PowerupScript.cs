@@ -41,7 +41,7 @@ public class PowerupScript : MonoBehaviour
 			if (waterPlane.transform.InverseTransformPoint(transform.position).y >= 0)
 			{
 				Vector3 splashPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-				jumpSplash = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/Fish/SplashPrefab"), 
+				jumpSplash = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/Fish/SplashPrefab"), 
 				                              splashPos,
 				                              transform.rotation);
 				animSplash = jumpSplash.GetComponent<Animator>();
@@ -56,7 +56,7 @@ public class PowerupScript : MonoBehaviour
 			if (waterPlane.transform.InverseTransformPoint(transform.position).y <= 0)
 			{
 				Vector3 splashPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-				landSplash = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/Fish/SplashPrefab"), 
+				landSplash = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/Fish/SplashPrefab"), 
 				                                     splashPos,
 				                                     transform.rotation);
 				animSplash = landSplash.GetComponent<Animator>();
@@ -68,13 +68,13 @@ public class PowerupScript : MonoBehaviour
 	void OnTriggerEnter2D (Collider2D other)
 	{
 		ArrowScript arrow = null;
-		arrow = ((Component)other.transform).GetComponent<ArrowScript>(); 
+		arrow = other.transform.GetComponent<ArrowScript>(); 
 		
 		if(arrow)
 		{
 			if(fFrenzyTime > 0)
 			{
-				GameObject newSound = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+				GameObject newSound = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
 				// Random.Range with ints excludes the upper bound, so x is 1 to 100.
 				int x = Random.Range (1,101);
 				// Eleven lines get 8 percent each and the last gets 12 percent, summing to 100.
@@ -133,7 +133,7 @@ public class PowerupScript : MonoBehaviour
 			}
 			else if(fTimeBoost > 0)
 			{
-				GameObject newSound = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+				GameObject newSound = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
 				int x = Random.Range (1,101);
 				// Two voice lines, each 50 percent.
 				if( x >= 1 && x <= 50)
@@ -148,11 +148,11 @@ public class PowerupScript : MonoBehaviour
 			}
 			else if(iCoins > 0)
 			{
-				GameObject newSound = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+				GameObject newSound = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
 				newSound.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/Coins", typeof(AudioClip));
 				// Second sound starts with the coin clip and is then always replaced by one of
 				// three voice lines, about a third each.
-				GameObject newSound2 = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+				GameObject newSound2 = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
 				newSound2.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/Coins", typeof(AudioClip));
 				int x = Random.Range (1,101);
 				if( x >= 1 && x <= 33)
@@ -170,10 +170,10 @@ public class PowerupScript : MonoBehaviour
 				Vector3 coinFxPos = transform.position;
 				// Coin effect is placed one unit behind the water plane on z.
 				coinFxPos.z = GameControllerScript.Instance.waterPlane.position.z + 1.0f;
-				GameObject newGameObject = (GameObject)Instantiate((GameObject)ResourceManager.GetResource("Prefabs/CoinsPrefab"),
+				GameObject newGameObject = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/CoinsPrefab"),
 				                                                   coinFxPos,
 				                                                   Quaternion.identity);
-				((Component)(newGameObject.transform.FindChild("CoinsParticle"))).GetComponent<ParticleSystem>().maxParticles = iCoins;
+				newGameObject.transform.FindChild("CoinsParticle").GetComponent<ParticleSystem>().maxParticles = iCoins;
 				GameControllerScript.Instance.iCoinsEarned += iCoins;
 				// Coins go to both the run total and the saved currency.
 				VirtualCurrencyManager.AddVirtualCurrency(iCoins, 0);

@@ -18,7 +18,7 @@ public class SliderScript : MonoBehaviour
     void Start()
     {
         ThumbTransform = transform.Find("Thumb");
-        ButtonScript = ((Component)transform).GetComponent<MenuButtonScript>();
+        ButtonScript = transform.GetComponent<MenuButtonScript>();
     }
 
     // Update is called once per frame
