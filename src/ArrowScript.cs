@@ -129,9 +129,7 @@ public class ArrowScript : MonoBehaviour
 				Destroy(gameObject);
 			}
 		}
-		FishControllerScript fishScript = null;
-
-		fishScript = other.transform.GetComponent<FishControllerScript>();
+		FishControllerScript fishScript = other.transform.GetComponent<FishControllerScript>();
 		
 		if (fishScript)	// we have ourselves a fish
 		{
@@ -160,9 +158,7 @@ public class ArrowScript : MonoBehaviour
 			}
 		} else
 		{
-			PowerupScript powerup = null;
-
-			powerup = other.transform.GetComponent<PowerupScript>();
+			PowerupScript powerup = other.transform.GetComponent<PowerupScript>();
 		
 			if (powerup)	// we have ourselves a powerup
 			{

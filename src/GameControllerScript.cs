@@ -70,7 +70,7 @@ public class GameControllerScript : MonoBehaviour {
 		Time.fixedDeltaTime = 1.0f / Application.targetFrameRate;
 
 
-		bool bAuth = GameCenterManager.Instance.IsUserAuthenticated();
+		GameCenterManager.Instance.IsUserAuthenticated();
 		
 	}
 

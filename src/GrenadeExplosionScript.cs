@@ -25,8 +25,7 @@ public class GrenadeExplosionScript : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D(Collider2D other) {
-		FishControllerScript fishController = null;
-			fishController = other.transform.GetComponent<FishControllerScript>();
+		FishControllerScript fishController = other.transform.GetComponent<FishControllerScript>();
 
 		// Each kill raises the streak and reports it to the streak-based stats.
 		if(fishController) {

@@ -41,10 +41,6 @@ public class PlayerControllerScript : MonoBehaviour
 		if(transform.position.x > lastBackground.position.x)
 		{
 			Transform temp = backgrounds[0];
-			Vector3 b;
-			b.x = temp.Find("AttachmentPointStart").position.x;
-			b.y = temp.Find("AttachmentPointStart").position.y;
-			b.z = temp.Find("AttachmentPointStart").position.z;
 			// Moves the front tile so its start point lands on the end point of the last tile,
 			// then rotates it to the back of the list.
 			temp.position = lastBackground.Find("AttachmentPointEnd").position - temp.Find("AttachmentPointStart").localPosition;

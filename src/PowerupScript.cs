@@ -67,8 +67,7 @@ public class PowerupScript : MonoBehaviour
 	}
 	void OnTriggerEnter2D (Collider2D other)
 	{
-		ArrowScript arrow = null;
-		arrow = other.transform.GetComponent<ArrowScript>(); 
+		ArrowScript arrow = other.transform.GetComponent<ArrowScript>(); 
 		
 		if(arrow)
 		{

@@ -37,8 +37,7 @@ public class SliderScript : MonoBehaviour
 
             ThumbTransform.position = worldPos;
             
-            Vector3 clampPos = new Vector3(0.0f, 0.0f, 0.0f);
-            clampPos = ThumbTransform.localPosition;
+            Vector3 clampPos = ThumbTransform.localPosition;
 
             if(bVerticalSlider == true)
             {
