@@ -29,26 +29,25 @@ public class ArrowPathScript : MonoBehaviour
 			// Figures out a new velocity based on the forces applied
 			float fSpeed = Time.fixedDeltaTime * 3.4f;
 
-			// Need to use x instead of y.
-			float vy, vx, pointY, pointZ;
+			float vx, vy, pointX, pointY;
 
-			vy = -transform.root.GetComponent<Rigidbody2D>().velocity.x;
-			vx = transform.root.GetComponent<Rigidbody2D>().velocity.y;
+			vx = -transform.root.GetComponent<Rigidbody2D>().velocity.x;
+			vy = transform.root.GetComponent<Rigidbody2D>().velocity.y;
+			pointX = 0;
 			pointY = 0;
-			pointZ = 0;
 
-			vy += vForce.x / fArrowMass * Time.fixedDeltaTime;
-			vx += vForce.y / fArrowMass * Time.fixedDeltaTime;
+			vx += vForce.x / fArrowMass * Time.fixedDeltaTime;
+			vy += vForce.y / fArrowMass * Time.fixedDeltaTime;
 
 			// Each child is one further step along the arc. Gravity is added before the step, so
 			// even the first dot is bent. At a 0.02 s fixed step, each dot covers 0.068 s.
 			foreach (Transform tChild in transform)
 			{
-				vx += Physics2D.gravity.y * fSpeed;
+				vy += Physics2D.gravity.y * fSpeed;
+				pointX += vx * fSpeed;
 				pointY += vy * fSpeed;
-				pointZ += vx * fSpeed;
 
-				tChild.localPosition = new Vector2(pointY, pointZ);
+				tChild.localPosition = new Vector2(pointX, pointY);
 
 				tChild.gameObject.SetActive(true);
 			}

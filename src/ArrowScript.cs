@@ -85,8 +85,8 @@ public class ArrowScript : MonoBehaviour
 				int randomRange = UnityEngine.Random.Range (1, 101);
 				if (randomRange >= 1 && randomRange <= 5)
 				{
-					GameObject playerController = (GameObject)Instantiate (ResourceManager.GetResource ("Prefabs/PlaySound"), transform.position, transform.rotation);
-					playerController.GetComponent<AudioSource> ().clip = (AudioClip)ResourceManager.GetResource ("sounds/i cant believe it got away", typeof(AudioClip));
+					GameObject sound = (GameObject)Instantiate (ResourceManager.GetResource ("Prefabs/PlaySound"), transform.position, transform.rotation);
+					sound.GetComponent<AudioSource> ().clip = (AudioClip)ResourceManager.GetResource ("sounds/i cant believe it got away", typeof(AudioClip));
 				}
 			}
 			Destroy(gameObject);
@@ -175,16 +175,16 @@ public class ArrowScript : MonoBehaviour
 		// The explosion is unparented so it outlives the arrow destroyed right after; it is
 		// removed 1 second later.
 		GrenadeExplosion.transform.parent = null;
-		GameObject playerController = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+		GameObject sound = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
 		// The integer maximum is exclusive, so iFile is always 1.
 		int iFile = UnityEngine.Random.Range (1, 2);
 		if (underWater)
 		{
-			playerController.GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(.2f, .3f);
+			sound.GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(.2f, .3f);
 		} else {
-			playerController.GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(.4f, .8f);
+			sound.GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(.4f, .8f);
 		}
-		playerController.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/Grenade_" + iFile, typeof(AudioClip));
+		sound.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/Grenade_" + iFile, typeof(AudioClip));
 		Destroy (GrenadeExplosion, 1.0f);
 	}
 

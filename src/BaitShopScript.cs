@@ -154,7 +154,7 @@ public class BaitShopScript : MonoBehaviour
 		totalTimeText = TotalTimeTextMesh.text;	
 		
 		// Zero fish in the best round is treated as never having played, so every best shows 0.
-		if (StatsManager.HighestFishKilledInSingleRoundSingleRound == 0)
+		if (StatsManager.HighestFishKilledInSingleRound == 0)
 		{
 			GotFishTextMesh.text = string.Format(fishText, 0);
 			GotCoinsTextMesh.text = string.Format(coinsText, 0);
@@ -164,7 +164,7 @@ public class BaitShopScript : MonoBehaviour
 		}
 		else
 		{
-			GotFishTextMesh.text = string.Format(fishText, StatsManager.HighestFishKilledInSingleRoundSingleRound);
+			GotFishTextMesh.text = string.Format(fishText, StatsManager.HighestFishKilledInSingleRound);
 			GotCoinsTextMesh.text = string.Format(coinsText, StatsManager.HighestCoinsEarnedInSingleRound);
 			GotDistanceTextMesh.text = string.Format(distanceText, StatsManager.HighestDistanceTraveledInSingleRound);
 			GotScoreTextMesh.text = string.Format (scoreText, StatsManager.HighestScoreInSingleRound);
@@ -348,8 +348,8 @@ public class BaitShopScript : MonoBehaviour
 	
 	public void ShowNotEnoughCoinsMenu(int iCoinsNeeded)
 	{
-		GameObject audInRoutine = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
-  		audInRoutine.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/RegisterandCoins", typeof(AudioClip));
+		GameObject audClone = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+  		audClone.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/RegisterandCoins", typeof(AudioClip));
 		NotEnoughCoinsMenuScriptInstance.SetCoinsNeeded(iCoinsNeeded);
 		NotEnoughCoinsMenuScriptInstance.gameObject.SetActive(true);	
 	}
@@ -397,7 +397,7 @@ public class BaitShopScript : MonoBehaviour
 	{	
 		buttonClickBlocker.enabled = true;
 		
-		GameObject audInRoutine = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
+		GameObject audClone = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);
 		
 		introLoop.volume = 0.0f;
 		
@@ -405,19 +405,19 @@ public class BaitShopScript : MonoBehaviour
 		int rand = Random.Range(1, 5);
 		if (rand == 1)
 		{
-			audInRoutine.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/YeeHaw", typeof(AudioClip));
+			audClone.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/YeeHaw", typeof(AudioClip));
 		}
 		else if (rand == 2)
 		{
-			audInRoutine.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/lets shoot'em up boys", typeof(AudioClip));
+			audClone.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/lets shoot'em up boys", typeof(AudioClip));
 		}
 		else if (rand == 3)
 		{
-			audInRoutine.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/aint nuthin safe", typeof(AudioClip));
+			audClone.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/aint nuthin safe", typeof(AudioClip));
 		}
 		else if (rand == 4)
 		{
-			audInRoutine.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/WooHoo", typeof(AudioClip));
+			audClone.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/WooHoo", typeof(AudioClip));
 		}		
 		
 		// Loading starts now, but activation is held for 1.5 seconds so the voice line can play.
@@ -450,10 +450,10 @@ public class BaitShopScript : MonoBehaviour
 	
 	void PlayAchievementAudio()
 	{
-		GameObject audTemp = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);	
+		GameObject audClone = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/PlaySound"), transform.position, transform.rotation);	
 		// Yields 1 to 8, picking one of "boo 1" through "boo 8".
 		int rand = Random.Range (1, 9);
-		audTemp.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/boo " + rand, typeof(AudioClip));
+		audClone.GetComponent<AudioSource>().clip = (AudioClip)ResourceManager.GetResource("sounds/boo " + rand, typeof(AudioClip));
 	}
 	
 	void Leaderboards(MenuButtonScript sender)

@@ -11,14 +11,14 @@ public class BuyOutStunButton : MenuButtonScript
         // reported by Spend.
         OnClick += (sender) =>
             {
-                int c;
-                if (VirtualCurrencyManager.Spend(CharacterControllerScript.Instance.GetBuyOutDazeAmount(), out c, 0))
+                int iCurrency;
+                if (VirtualCurrencyManager.Spend(CharacterControllerScript.Instance.GetBuyOutDazeAmount(), out iCurrency, 0))
                 {
                     CharacterControllerScript.Instance.BuyOutDaze();
                 }
                 else
                 {
-                    HUDScript.Instance.ShowNotEnoughCoinsMenu(c);
+                    HUDScript.Instance.ShowNotEnoughCoinsMenu(iCurrency);
                 }
             };
     }

@@ -141,20 +141,20 @@ public class CharacterControllerScript : MonoBehaviour {
             hitByFishTimer -= Time.deltaTime;
         }
 		
-		Quaternion UpperBodyEuler = UpperBody.localRotation;
+		Quaternion UpperBodyRotation = UpperBody.localRotation;
 		// Writes the quaternion z component directly rather than an Euler angle, so this is only
 		// an approximate tilt for small angles; the 0.46 and 0.08 factors share the aim between
 		// body, head and arms.
-		UpperBodyEuler.z = -weaponController.fCurrentAngle * 0.46f;
-		UpperBody.localRotation  = UpperBodyEuler;
+		UpperBodyRotation.z = -weaponController.fCurrentAngle * 0.46f;
+		UpperBody.localRotation  = UpperBodyRotation;
 
-		Quaternion HeadEuler = Head.localRotation;
-		HeadEuler.z = -weaponController.fCurrentAngle * 0.46f;
-		Head.localRotation = HeadEuler;
+		Quaternion HeadRotation = Head.localRotation;
+		HeadRotation.z = -weaponController.fCurrentAngle * 0.46f;
+		Head.localRotation = HeadRotation;
 		
-		Quaternion ArmsEuler = Arms.localRotation;
-		ArmsEuler.z = -weaponController.fCurrentAngle * 0.08f;
-		Arms.localRotation = ArmsEuler;
+		Quaternion ArmsRotation = Arms.localRotation;
+		ArmsRotation.z = -weaponController.fCurrentAngle * 0.08f;
+		Arms.localRotation = ArmsRotation;
 
         // The timer keeps counting down below zero when not stunned, so this branch runs every
         // frame outside a stun and keeps the buy-out button hidden.

@@ -165,21 +165,21 @@ public class FishControllerScript : MonoBehaviour {
 
 			GetComponent<Rigidbody2D>().AddForce(direction);
 
-            Vector3 tempTransform = transform.position;
-            tempTransform.z = (GameControllerScript.Instance.waterPlane.position.z + 1.0f);
+            Vector3 effectPosition = transform.position;
+            effectPosition.z = (GameControllerScript.Instance.waterPlane.position.z + 1.0f);
 
-            GameObject clone = Instantiate(ResourceManager.GetResource("Prefabs/CoinsPrefab"), tempTransform, Quaternion.identity) as GameObject;
+            GameObject clone = Instantiate(ResourceManager.GetResource("Prefabs/CoinsPrefab"), effectPosition, Quaternion.identity) as GameObject;
 
 			//used to set coins particles by the number acquired
 			clone.transform.FindChild("CoinsParticle").GetComponent<ParticleSystem>().maxParticles = iCoins;
 
-            GameObject fishScoreText = Instantiate(ResourceManager.GetResource("Prefabs/FishScorePrefab"), tempTransform, Quaternion.identity) as GameObject;
-            FishScoreScript tempScript = fishScoreText.GetComponent<FishScoreScript>();
-            tempScript.ScoreText.text = Utility.FormatNumberWithCommas(iScore);
+            GameObject fishScoreText = Instantiate(ResourceManager.GetResource("Prefabs/FishScorePrefab"), effectPosition, Quaternion.identity) as GameObject;
+            FishScoreScript fishScoreScript = fishScoreText.GetComponent<FishScoreScript>();
+            fishScoreScript.ScoreText.text = Utility.FormatNumberWithCommas(iScore);
 
-            GameObject Spat = Instantiate(ResourceManager.GetResource("Prefabs/SplatPrefab"), tempTransform, Quaternion.identity) as GameObject;
+            GameObject splat = Instantiate(ResourceManager.GetResource("Prefabs/SplatPrefab"), effectPosition, Quaternion.identity) as GameObject;
 
-            Destroy(Spat, 0.75f);
+            Destroy(splat, 0.75f);
             StatsManager.CarpShot();
             // Distance is not clamped, so shots of 20 or more still count for this stat.
             if (distance >= 20f)

@@ -403,8 +403,8 @@ public class GameControllerScript : MonoBehaviour {
 		if(referenceValue < lowValue || referenceValue > highValue) {
 			return referenceValue;
 		} else {
-			float value = ((highValue - lowValue) / 2) + lowValue;
-			if (referenceValue < value) {
+			float midValue = ((highValue - lowValue) / 2) + lowValue;
+			if (referenceValue < midValue) {
 				return lowValue;
 			} else {
 				return highValue;	

@@ -114,12 +114,12 @@ public class HUDScript : MonoBehaviour {
 		float screenWidth = Utility.GetLocalPositionOfCameraEdge(transform.parent.GetComponent<Camera>());
 
 		// position the Menu panels
-		float roundedZ = rightPanel.localPosition.z;
+		float panelZ = rightPanel.localPosition.z;
 		// Dividing by this transform's scale turns the camera-edge distance into local units, so
 		// the panels sit at the screen edges whatever the HUD's scale. Each panel keeps its own z.
-		rightPanel.localPosition = new Vector3(screenWidth / transform.localScale.x, 0, roundedZ);
-		roundedZ = leftPanel.localPosition.z;
-		leftPanel.localPosition = new Vector3(-screenWidth / transform.localScale.x, 0, roundedZ);
+		rightPanel.localPosition = new Vector3(screenWidth / transform.localScale.x, 0, panelZ);
+		panelZ = leftPanel.localPosition.z;
+		leftPanel.localPosition = new Vector3(-screenWidth / transform.localScale.x, 0, panelZ);
 		ReturnToBaitShopButton.OnClick += ReturnToBaitShop;
 		PlayAgainButton.OnClick += PlayAgain;
 		PauseButton.OnClick += PauseGame;
@@ -204,15 +204,15 @@ public class HUDScript : MonoBehaviour {
 		GotDistanceText.text = string.Format(distanceText, (int)GameControllerScript.Instance.fDistance);
 		GotScoreText.text = string.Format(scoreText, (int)GameControllerScript.Instance.fScore);
 
-		int currentHighestFishKilled = StatsManager.HighestFishKilledInSingleRoundSingleRound;
+		int currentHighestFishKilled = StatsManager.HighestFishKilledInSingleRound;
 		if(currentHighestFishKilled == 0)
 		{
-			StatsManager.HighestFishKilledInSingleRoundSingleRound = fishKilled;
+			StatsManager.HighestFishKilledInSingleRound = fishKilled;
 		}
 		else if(fishKilled > currentHighestFishKilled)
 		{
 			FishRecordStamp.SetActive(true);
-			StatsManager.HighestFishKilledInSingleRoundSingleRound = fishKilled;
+			StatsManager.HighestFishKilledInSingleRound = fishKilled;
 		}
 
 		int currentHighestCoins = StatsManager.HighestCoinsEarnedInSingleRound;
@@ -249,7 +249,7 @@ public class HUDScript : MonoBehaviour {
 		}
 
 		//submit leaderboards
-		GameCenterManager.Instance.ReportLeaderboardScore(StatsManager.GetLeaderboardId("grp.kamikazi_karp_karp_shot_0128"), StatsManager.HighestFishKilledInSingleRoundSingleRound);
+		GameCenterManager.Instance.ReportLeaderboardScore(StatsManager.GetLeaderboardId("grp.kamikazi_karp_karp_shot_0128"), StatsManager.HighestFishKilledInSingleRound);
 		// Leaderboards always get the stored best rather than this round's value, so reports are
 		// made after the records above are updated.
 		GameCenterManager.Instance.ReportLeaderboardScore(StatsManager.GetLeaderboardId("grp.kamikazi_karp_leaderboard_0128"), StatsManager.HighestScoreInSingleRound);

@@ -134,11 +134,11 @@ public class KarpIapMenuScript : IapMenuScript
 		// Every Iaps entry whose ProductID matches is credited, so duplicate IDs pay out more than
 		// once and an unmatched ID pays nothing. Currency index 0 is the same one the shop
 		// charges.
-		foreach (IapItemScript next in Iaps)
+		foreach (IapItemScript item in Iaps)
 		{
-			if (next.ProductID == productIdentifier)
+			if (item.ProductID == productIdentifier)
 			{
-				VirtualCurrencyManager.AddVirtualCurrency(next.iCoins, 0);
+				VirtualCurrencyManager.AddVirtualCurrency(item.iCoins, 0);
 			}
 		}
 	}

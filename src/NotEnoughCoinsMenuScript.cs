@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NotEnoughCoinsMenuScript : MonoBehaviour
 {
-	private const string NeedMoreCoiinsText = "You need\n{0}\nmore coins";
+	private const string NeedMoreCoinsText = "You need\n{0}\nmore coins";
 	
 	public MenuButtonScript GetMoreCoinsButton = null;
 	public MenuButtonScript MaybeLaterButton = null;
@@ -18,7 +18,7 @@ public class NotEnoughCoinsMenuScript : MonoBehaviour
 	public void SetCoinsNeeded(int iCoinsNeeded)
 	{
 		// {0} is the shortfall. For example, a cost of 500 with 320 held shows 180.
-		NeedMoreCoinsTextMesh.text = string.Format(NeedMoreCoiinsText, iCoinsNeeded);
+		NeedMoreCoinsTextMesh.text = string.Format(NeedMoreCoinsText, iCoinsNeeded);
 	}
 	
 	/// <summary>

@@ -40,12 +40,12 @@ public class PlayerControllerScript : MonoBehaviour
 		Transform lastBackground = backgrounds[backgrounds.Count - 1];
 		if(transform.position.x > lastBackground.position.x)
 		{
-			Transform temp = backgrounds[0];
+			Transform firstBackground = backgrounds[0];
 			// Moves the front tile so its start point lands on the end point of the last tile,
 			// then rotates it to the back of the list.
-			temp.position = lastBackground.Find("AttachmentPointEnd").position - temp.Find("AttachmentPointStart").localPosition;
+			firstBackground.position = lastBackground.Find("AttachmentPointEnd").position - firstBackground.Find("AttachmentPointStart").localPosition;
 			backgrounds.RemoveAt(0);
-			backgrounds.Add(temp);
+			backgrounds.Add(firstBackground);
 		}
 	}
 }

@@ -169,10 +169,10 @@ public class PowerupScript : MonoBehaviour
 				Vector3 coinFxPos = transform.position;
 				// Coin effect is placed one unit behind the water plane on z.
 				coinFxPos.z = GameControllerScript.Instance.waterPlane.position.z + 1.0f;
-				GameObject newGameObject = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/CoinsPrefab"),
-				                                                   coinFxPos,
-				                                                   Quaternion.identity);
-				newGameObject.transform.FindChild("CoinsParticle").GetComponent<ParticleSystem>().maxParticles = iCoins;
+				GameObject coinsClone = (GameObject)Instantiate(ResourceManager.GetResource("Prefabs/CoinsPrefab"),
+				                                                coinFxPos,
+				                                                Quaternion.identity);
+				coinsClone.transform.FindChild("CoinsParticle").GetComponent<ParticleSystem>().maxParticles = iCoins;
 				GameControllerScript.Instance.iCoinsEarned += iCoins;
 				// Coins go to both the run total and the saved currency.
 				VirtualCurrencyManager.AddVirtualCurrency(iCoins, 0);

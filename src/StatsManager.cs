@@ -95,7 +95,7 @@ public static class StatsManager
 		}
 	}
 
-	public static int HighestFishKilledInSingleRoundSingleRound
+	public static int HighestFishKilledInSingleRound
 	{
 		get { return SaveData.GetInt(BEST_FISH_PREF); }
 		set { SaveData.SetInt(BEST_FISH_PREF, value); }
@@ -152,7 +152,7 @@ public static class StatsManager
 		SaveData.SetFloat(DISTANCE_PREF, 0f);
 		SaveData.SetFloat(TIME_PLAYED_PREF, 0f);
 		SaveData.SetInt(FISH_KILLED_PREF, 0);
-		HighestFishKilledInSingleRoundSingleRound = 0;
+		HighestFishKilledInSingleRound = 0;
 		HighestCoinsEarnedInSingleRound = 0;
 		HighestDistanceTraveledInSingleRound = 0;
 		HighestScoreInSingleRound = 0;

@@ -143,7 +143,7 @@ public class RoundRuleTests : RoundCase
 		Game.iFishKilledCount = 3;
 		Game.fScore = 150000;
 		GameOver();
-		Assert.Equal((3, 150000), (StatsManager.HighestFishKilledInSingleRoundSingleRound, StatsManager.HighestScoreInSingleRound));
+		Assert.Equal((3, 150000), (StatsManager.HighestFishKilledInSingleRound, StatsManager.HighestScoreInSingleRound));
 		Assert.True(StatsManager.HighestDistanceTraveledInSingleRound > iDistance);
 		Assert.Equal((false, true, true, false), (On("FishRecordStamp"), On("ScoreRecordStamp"), On("DistanceRecordStamp"), On("CoinsRecordStamp")));
 		Assert.Equal(150000, Social.scores["grp.kamikazi_karp_leaderboard_0128"]);

@@ -219,7 +219,7 @@ public class ShopTests : RoundPlay
 	{
 		Shop(0, () =>
 		{
-			StatsManager.HighestFishKilledInSingleRoundSingleRound = 12;
+			StatsManager.HighestFishKilledInSingleRound = 12;
 			StatsManager.HighestCoinsEarnedInSingleRound = 340;
 			StatsManager.HighestDistanceTraveledInSingleRound = 250;
 			StatsManager.HighestScoreInSingleRound = 98765;
