@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The bait shop's jobs (PLAN 1, jobs 2–17), through taps on the shop as the player builds it.</summary>
+/// <summary>The bait shop, through taps on the shop as the player builds it.</summary>
 public class ShopTests : RoundPlay
 {
 	/// <summary>The shop loaded with these coins (and any other saved data) already saved.</summary>
@@ -256,7 +256,7 @@ public class ShopTests : RoundPlay
 		Assert.Equal("Novice Fisherman", novice.DescriptionTextMesh.text);
 		Assert.Equal("Shoot 50 karp", novice.InstructionTextMesh.text);
 		Assert.Equal(0.4f, novice.AchievementMeter.fTargetRatio, 3);
-		// AchievementMenuScript.Start hides its own ResetButton and nothing shows it again (first commit): shown here by hand.
+		// AchievementMenuScript.Start hides its own ResetButton and nothing shows it again: shown here by hand.
 		Find<AchievementMenuScript>("AchievementsPanel").ResetButton.gameObject.SetActive(true);
 		Tap("ResetButton");
 		Tap("ResetNoButton");
